@@ -1,0 +1,30 @@
+using System;
+
+namespace SolmeZa.Helpers
+{
+    public static class Utilities
+    {
+        /// <summary>
+        /// Returns the absolute gap in whole milliseconds. For example, 2.5 seconds in either order
+        /// gives 2500.
+        /// </summary>
+        public static int GetimeDiff(DateTime start, DateTime end)
+        {
+            int diffrence = 0;
+            try
+            {
+                diffrence = (int)(end - start).TotalMilliseconds;
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+            }
+
+            if (diffrence < 0)
+            {
+                diffrence = diffrence * -1;
+            }
+            return diffrence;
+        }
+    }
+}

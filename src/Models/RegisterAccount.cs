@@ -1,0 +1,12 @@
+namespace SolmeZa.Models
+{
+    public class RegisterAccount
+    {
+        public string email { get; set; }
+        
+        public string password { get; set; }
+        
+        public string token { get; set; }
+      
+    }
+}
