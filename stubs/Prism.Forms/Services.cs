@@ -1,0 +1,22 @@
+// Stand-in for the Prism.Forms package (Prism.Services): alerts shown through the page on screen.
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace Prism.Services
+{
+    public interface IPageDialogService
+    {
+        Task<bool> DisplayAlertAsync(string title, string message, string acceptButton, string cancelButton);
+
+        Task DisplayAlertAsync(string title, string message, string cancelButton);
+    }
+
+    public class PageDialogService : IPageDialogService
+    {
+        public Task<bool> DisplayAlertAsync(string title, string message, string acceptButton, string cancelButton)
+            => Application.Current.MainPage.DisplayAlert(title, message, acceptButton, cancelButton);
+
+        public Task DisplayAlertAsync(string title, string message, string cancelButton)
+            => Application.Current.MainPage.DisplayAlert(title, message, cancelButton);
+    }
+}
