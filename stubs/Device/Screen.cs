@@ -87,12 +87,15 @@ namespace Phone
             {
                 var cell = cells[i];
                 var row = i;
-                var labels = cell is ViewCell viewCell ? viewCell.View.Descendants().OfType<Label>().Select(l => l.Text) : new string[0];
-                Act("| " + string.Join("  ", labels), _ => list.NotifyRowTapped(row, cell));
+                Act("| " + string.Join("  ", cell is ViewCell viewCell ? Labels(viewCell.View) : new string[0]), _ => list.NotifyRowTapped(row, cell));
                 foreach (var menu in cell.ContextActions)
                     Act($"  ({menu.Text})", _ => ((IMenuItemController)menu).Activate());
             }
         }
+
+        static IEnumerable<string> Labels(Element element)
+            => (element is Label label ? new[] { label.Text } : new string[0])
+                .Concat(((IElementController)element).LogicalChildren.SelectMany(Labels));
 
         /// <summary>
         /// Carries out one command line; false for "quit".
