@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 
-namespace Phone
+namespace TextPhone
 {
     public class MainThread : SynchronizationContext
     {

@@ -8,7 +8,7 @@ using SolmeZa.Helpers.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
-namespace Phone
+namespace TextPhone
 {
     public partial class Phone : IMessage, IClipBoard
     {
@@ -46,6 +46,8 @@ namespace Phone
             Current.Output = output;
             Current.Toasts.Clear();
             Current.Dialog = null;
+            Current.Clipboard = null;
+            Current.OpenedUri = null;
             Current.MainThread.Attach();
             return Current;
         }

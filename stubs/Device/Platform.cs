@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
-namespace Phone
+namespace TextPhone
 {
     class PlatformServices : IPlatformServices
     {

@@ -4,7 +4,7 @@ using System;
 using System.Threading;
 using SolmeZa;
 
-namespace Phone
+namespace TextPhone
 {
     static class Program
     {

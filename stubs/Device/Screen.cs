@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text;
 using Xamarin.Forms;
 
-namespace Phone
+namespace TextPhone
 {
     public partial class Phone
     {

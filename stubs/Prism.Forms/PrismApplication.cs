@@ -25,7 +25,8 @@ namespace Prism
         readonly IServiceCollection _services = new ServiceCollection();
         readonly Dictionary<string, Type> _pages = new Dictionary<string, Type>();
         readonly Dictionary<Type, Type> _viewModels = new Dictionary<Type, Type>();
-        readonly IServiceProvider _container;
+
+        public IServiceProvider Container { get; }
 
         protected INavigationService NavigationService { get; }
 
@@ -34,7 +35,7 @@ namespace Prism
             _services.AddSingleton<IEventAggregator, EventAggregator>();
             _services.AddSingleton<IPageDialogService, PageDialogService>();
             RegisterTypes(this);
-            _container = _services.BuildServiceProvider();
+            Container = _services.BuildServiceProvider();
             NavigationService = new PageNavigationService(this, null);
             OnInitialized();
         }
@@ -58,14 +59,14 @@ namespace Prism
         internal void AutowireViewModel(Page page)
         {
             if (_viewModels.TryGetValue(page.GetType(), out var viewModelType))
-                page.BindingContext = ActivatorUtilities.CreateInstance(_container, viewModelType, new PageNavigationService(this, page));
+                page.BindingContext = ActivatorUtilities.CreateInstance(Container, viewModelType, new PageNavigationService(this, page));
         }
 
         Page CreatePage(string name)
         {
             if (!_pages.TryGetValue(name, out var pageType))
                 throw new ArgumentException($"No page registered for navigation as '{name}'");
-            var page = (Page)ActivatorUtilities.CreateInstance(_container, pageType);
+            var page = (Page)ActivatorUtilities.CreateInstance(Container, pageType);
             if (page.BindingContext == null)
                 AutowireViewModel(page);
             if (page is NavigationPage navigationPage)
