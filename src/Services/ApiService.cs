@@ -17,7 +17,7 @@ namespace SolmeZa.Services
 	public class ApiService : IApiService
 	{
 		private static string BASEURL = "https://api.wallet.example";
-		private static string SETTINGSBASEURL = $"{Helpers.Settings.Address}:{Helpers.Settings.Port}";
+		private static string SETTINGSBASEURL => $"{Helpers.Settings.Address}:{Helpers.Settings.Port}";
 
 		private readonly HttpClient _client;
 

@@ -1,6 +1,6 @@
 // Part of the phone stand-in: the app's one main thread. A queue that the thread which set the phone up runs,
 // with a SynchronizationContext that posts to it, so that BeginInvokeOnMainThread, timers and the continuations
-// of async commands all run there.
+// of async commands all run there; it counts the async commands still running.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -14,6 +14,8 @@ namespace TextPhone
         readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
         readonly HttpRequestWatch _requests = new HttpRequestWatch();
 
+        int _operations;
+
         public Thread Thread { get; private set; }
 
         /// <summary>
@@ -22,24 +24,11 @@ namespace TextPhone
         public void Attach()
         {
             Thread = Thread.CurrentThread;
+            _operations = 0;
             SetSynchronizationContext(this);
         }
 
         public override void Post(SendOrPostCallback d, object state) => _queue.Add(() => d(state));
-
-        public override void Send(SendOrPostCallback d, object state)
-        {
-            if (Thread.CurrentThread == Thread)
-                d(state);
-            else
-            {
-                using (var done = new ManualResetEventSlim())
-                {
-                    _queue.Add(() => { try { d(state); } finally { done.Set(); } });
-                    done.Wait();
-                }
-            }
-        }
 
         public void BeginInvoke(Action action) => _queue.Add(action);
 
@@ -53,16 +42,25 @@ namespace TextPhone
             }), null, interval, interval);
         }
 
+        public override void OperationStarted() => Interlocked.Increment(ref _operations);
+
+        public override void OperationCompleted() => Interlocked.Decrement(ref _operations);
+
         /// <summary>
-        /// Runs the queue until nothing has come for the quiet time and no HTTP request is under way.
+        /// Runs the queue until nothing has come for the quiet time, no async command is still running (unless it
+        /// waits for the user) and no HTTP request is under way; at most half a minute of waiting on them.
         /// </summary>
-        public void Settle(int quietMilliseconds = 500)
+        public void Settle(int quietMilliseconds, Func<bool> waitingForUser)
         {
+            var waited = 0;
             while (true)
             {
                 if (_queue.TryTake(out var action, quietMilliseconds))
+                {
                     action();
-                else if (_requests.InFlight == 0)
+                    waited = 0;
+                }
+                else if ((Volatile.Read(ref _operations) <= 0 || waitingForUser()) && _requests.InFlight == 0 || (waited += quietMilliseconds) > 30000)
                     return;
             }
         }

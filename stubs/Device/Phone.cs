@@ -64,7 +64,7 @@ namespace TextPhone
         public void Settle(int quietMilliseconds = 500)
         {
             do
-                MainThread.Settle(quietMilliseconds);
+                MainThread.Settle(quietMilliseconds, () => Dialog != null);
             while (EnablePages(Application.Current?.MainPage));
         }
 

@@ -28,7 +28,6 @@ namespace Prism.Navigation
 
     public enum NavigationMode
     {
-        New,
         Back
     }
 

@@ -317,7 +317,17 @@ namespace Wallet.Tests
             Assert.True(settings.IsDevSettingsEnabled);
             Assert.True(Service<IApiService>().isSettingsEnabled);
             Assert.Contains(Settings.Address, Phone.Render());
-            Assert.NotNull(Wait(() => Service<IApiService>().GetWallet(Service<ISessionService>().Id)));
+            var walletId = Service<ISessionService>().Id;
+            try
+            {
+                settings.Port = 8501;
+                Assert.ThrowsAny<Exception>(() => Wait(() => Service<IApiService>().GetWallet(walletId)));
+            }
+            finally
+            {
+                settings.Port = 8500;
+            }
+            Assert.NotNull(Wait(() => Service<IApiService>().GetWallet(walletId)));
         }
 
         [Fact]
