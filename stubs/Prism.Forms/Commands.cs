@@ -13,7 +13,7 @@ namespace Prism.Commands
             _executeMethod = executeMethod;
         }
 
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged { add { } remove { } }
 
         public bool CanExecute(object parameter) => true;
 
