@@ -14,6 +14,7 @@ namespace TextPhone
         readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
         readonly HttpRequestWatch _requests = new HttpRequestWatch();
 
+        readonly HashSet<Timer> _timers = new HashSet<Timer>();
         int _operations;
 
         public Thread Thread { get; private set; }
@@ -32,14 +33,22 @@ namespace TextPhone
 
         public void BeginInvoke(Action action) => _queue.Add(action);
 
+        /// <summary>
+        /// Calls back on this thread at each interval until the callback returns false. Running timers are held here,
+        /// since one that nothing holds stops.
+        /// </summary>
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
             timer = new Timer(_ => BeginInvoke(() =>
             {
                 if (!callback())
+                {
                     timer.Dispose();
+                    _timers.Remove(timer);
+                }
             }), null, interval, interval);
+            _timers.Add(timer);
         }
 
         public override void OperationStarted() => Interlocked.Increment(ref _operations);
