@@ -39,9 +39,9 @@ namespace TextPhone
                 DependencyService.RegisterSingleton<IMessage>(phone);
                 DependencyService.RegisterSingleton<IClipBoard>(phone);
                 MessagingCenter.Subscribe<Page, AlertArguments>(phone, Page.AlertSignalName, (page, alert) =>
-                    phone.Ask(new Dialog(alert.Title, alert.Message, new[] { alert.Accept, alert.Cancel }, answer => alert.SetResult(answer == alert.Accept))));
+                    phone.Ask(alert.Title, alert.Message, new[] { alert.Accept, alert.Cancel }, answer => alert.SetResult(answer == alert.Accept)));
                 MessagingCenter.Subscribe<Page, ActionSheetArguments>(phone, Page.ActionSheetSignalName, (page, sheet) =>
-                    phone.Ask(new Dialog(sheet.Title, null, sheet.Buttons.Append(sheet.Destruction).Append(sheet.Cancel), sheet.SetResult)));
+                    phone.Ask(sheet.Title, null, sheet.Buttons.Append(sheet.Destruction).Append(sheet.Cancel), sheet.SetResult));
             }
             Current.Output = output;
             Current.Toasts.Clear();
@@ -56,6 +56,11 @@ namespace TextPhone
         /// The page on screen: the current page of the navigation page that the app shows.
         /// </summary>
         public Page Shown => Application.Current.MainPage is NavigationPage navigation ? navigation.CurrentPage : Application.Current.MainPage;
+
+        /// <summary>
+        /// The page whose content is on screen: the shown page, or the selected child of a tabbed page shown.
+        /// </summary>
+        public Page ShownContent => Shown is TabbedPage tabs ? tabs.CurrentPage : Shown;
 
         /// <summary>
         /// Runs the app's work until it has settled. Pages on screen are enabled as a platform enables them,
@@ -90,10 +95,13 @@ namespace TextPhone
             }
         }
 
-        void Ask(Dialog dialog)
+        void Ask(string title, string message, IEnumerable<string> buttons, Action<string> answer)
         {
-            dialog.Answered += () => Dialog = null;
-            Dialog = dialog;
+            Dialog = new Dialog(title, message, buttons, button =>
+            {
+                Dialog = null;
+                answer(button);
+            });
         }
 
         public void LongAlert(string message) => ShortAlert(message);
@@ -126,12 +134,6 @@ namespace TextPhone
 
         public List<string> Buttons { get; }
 
-        internal event Action Answered;
-
-        public void Answer(string button)
-        {
-            Answered?.Invoke();
-            _answer(button);
-        }
+        public void Answer(string button) => _answer(button);
     }
 }

@@ -30,12 +30,9 @@ namespace TextPhone
             }
             var shown = Shown;
             _screen.AppendLine($"== {shown.Title} ==");
-            var page = shown;
+            var page = ShownContent;
             if (shown is TabbedPage tabs)
-            {
-                page = tabs.CurrentPage;
                 _screen.AppendLine("tabs: " + string.Join("  ", tabs.Children.Select((tab, i) => tab == page ? $"{i + 1} [{tab.Title}]" : $"{i + 1} {tab.Title}")));
-            }
             foreach (var item in page.ToolbarItems.Concat(shown == page ? new ToolbarItem[0] : shown.ToolbarItems))
                 Act($"<{item.Text}>", _ => ((IMenuItemController)item).Activate());
             Walk(page);

@@ -87,7 +87,7 @@ namespace Prism
                 foreach (var name in names.Skip(1))
                     await ((NavigationPage)root).PushAsync(CreatePage(name), false);
                 var old = MainPage;
-                OnNavigatingTo(old, root, parameters);
+                OnLeavingAndComing(old, root, parameters);
                 MainPage = root;
                 Raise<INavigationAware>(root, aware => aware.OnNavigatedTo(parameters));
                 Destroy(old);
@@ -98,7 +98,7 @@ namespace Prism
                 host = (Page)host.Parent;
             var navigation = (NavigationPage)host;
             var page = CreatePage(path);
-            OnNavigatingTo(navigation.CurrentPage, page, parameters);
+            OnLeavingAndComing(navigation.CurrentPage, page, parameters);
             await navigation.PushAsync(page);
             Raise<INavigationAware>(page, aware => aware.OnNavigatedTo(parameters));
         }
@@ -109,12 +109,12 @@ namespace Prism
         void OnPopped(NavigationPage navigation, Page removed)
         {
             var parameters = new NavigationParameters { { NavigationParameters.NavigationModeKey, NavigationMode.Back } };
-            OnNavigatingTo(removed, navigation.CurrentPage, parameters);
+            OnLeavingAndComing(removed, navigation.CurrentPage, parameters);
             Raise<INavigationAware>(navigation.CurrentPage, aware => aware.OnNavigatedTo(parameters));
             Destroy(removed);
         }
 
-        static void OnNavigatingTo(Page left, Page coming, NavigationParameters parameters)
+        static void OnLeavingAndComing(Page left, Page coming, NavigationParameters parameters)
         {
             Raise<INavigationAware>(left, aware => aware.OnNavigatedFrom(parameters));
             Raise<INavigationAware>(coming, aware => aware.OnNavigatingTo(parameters));

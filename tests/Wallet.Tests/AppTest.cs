@@ -37,7 +37,7 @@ namespace Wallet.Tests
 
         protected Page Shown => Phone.Shown;
 
-        protected T ViewModel<T>() => (T)(Shown is TabbedPage tabs ? tabs.CurrentPage : Shown).BindingContext;
+        protected T ViewModel<T>() => (T)Phone.ShownContent.BindingContext;
 
         protected T Service<T>() => (T)App.Container.GetService(typeof(T));
 
@@ -49,8 +49,7 @@ namespace Wallet.Tests
 
         protected Cell Row(int index)
         {
-            var page = Shown is TabbedPage tabs ? tabs.CurrentPage : Shown;
-            var list = page.Descendants().OfType<ListView>().Single();
+            var list = Phone.ShownContent.Descendants().OfType<ListView>().Single();
             return ((ITemplatedItemsView<Cell>)list).TemplatedItems[index];
         }
 
