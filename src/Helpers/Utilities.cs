@@ -8,12 +8,12 @@ namespace SolmeZa.Helpers
         /// Returns the absolute gap in whole milliseconds. For example, 2.5 seconds in either order
         /// gives 2500.
         /// </summary>
-        public static int GetimeDiff(DateTime start, DateTime end)
+        public static long GetimeDiff(DateTime start, DateTime end)
         {
-            int diffrence = 0;
+            long diffrence = 0;
             try
             {
-                diffrence = (int)(end - start).TotalMilliseconds;
+                diffrence = (long)(end - start).TotalMilliseconds;
             }
             catch (Exception ex)
             {

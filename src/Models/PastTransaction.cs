@@ -66,7 +66,7 @@ namespace SolmeZa.Models
         
 
         [JsonIgnore]
-        public int TimeDifference { get; set; }
+        public long TimeDifference { get; set; }
 
         [JsonIgnore]
         TransactionType _transactionType;

@@ -126,7 +126,11 @@ namespace SolmeZa.Services
 				{
 					if (response.StatusCode == HttpStatusCode.NotAcceptable)
 					{
-						if (responseString.ToLower().Contains("sender"))
+						if (responseString.ToLower().Contains("missing sender"))
+						{
+							throw new Exception("Missing Sender or Receiver Wallet Id");
+						}
+						else if (responseString.ToLower().Contains("sender"))
 						{
 							throw new Exception("Sender account is blocked. try again.");
 						}
@@ -137,10 +141,6 @@ namespace SolmeZa.Services
 						else if (responseString.ToLower().Contains("missing data"))
 						{
 							throw new Exception("Missing data to complete the transaction");
-						}
-						else if (responseString.ToLower().Contains("missing sender"))
-						{
-							throw new Exception("Missing Sender or Receiver Wallet Id");
 						}
 						else if (responseString.ToLower().Contains("signature not correct"))
 						{

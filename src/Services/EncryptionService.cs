@@ -81,7 +81,7 @@ namespace SolmeZa.Services
 
                 Console.WriteLine(e);
 
-                return null;
+                throw;
             }
         }
 
@@ -107,7 +107,7 @@ namespace SolmeZa.Services
 
                 Console.WriteLine(e);
 
-                return null;
+                throw;
             }
 
         }

@@ -168,7 +168,17 @@ namespace SolmeZa.ViewModels
 
         public void OnNavigatedTo(NavigationParameters parameters)
         {
-            Task.Run(async () => await UpdateFunds());
+            Task.Run(async () =>
+            {
+                try
+                {
+                    await UpdateFunds();
+                }
+                catch (Exception ex)
+                {
+                    Device.BeginInvokeOnMainThread(() => XFToast.ShortMessage(ex.Message));
+                }
+            });
         }
 
         public void OnNavigatingTo(NavigationParameters parameters)

@@ -234,7 +234,7 @@ namespace SolmeZa.ViewModels
                         }
                     }
 
-                    if (parsedVariation > CurrentWallet.walletState.actualValue)
+                    if (CurrentWallet == null || parsedVariation > CurrentWallet.walletState.actualValue)
                     {
                         XFToast.ShortMessage("ErrorInsuffFunds".Translate());
                         return;
@@ -252,15 +252,6 @@ namespace SolmeZa.ViewModels
                     var msgBox = "ConfirmMsg".Translate() + '\n' + "LabelReceiver".Translate() + ": " + ReceiverId + '\n' + "LabelVariation".Translate() +": " + parsedVariation;
                     if (await _pageDialogService.DisplayAlertAsync("ConfirmTitle".Translate(), msgBox , "ConfirmBtnOk".Translate(), "ConfirmBtnNo".Translate()) == true)
                     {
-                        Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
-                        {
-                            Transactions.Insert(0, new PastTransaction {
-                                senderId = _sessionService.Id,
-                                receiverId = ReceiverId,
-                                variation = parsedVariation,
-                                TransactionType = TransactionType.SEND
-                            });
-                        });
                         var isSuccess = await _apiService.PostMakeTransaction(new InfoWallet(_sessionService.Id, _sessionService.PublicKey, _sessionService.PrivateKey), transaction); //Post API transaction
                         XFToast.ShortMessage(isSuccess ? "MsgTransactionSuccess".Translate() : "MsgTransactionFail".Translate());
 
@@ -271,6 +262,15 @@ namespace SolmeZa.ViewModels
 
                         if (isSuccess)
                         {
+                            Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+                            {
+                                Transactions.Insert(0, new PastTransaction {
+                                    senderId = _sessionService.Id,
+                                    receiverId = transaction.receiverId,
+                                    variation = parsedVariation,
+                                    TransactionType = TransactionType.SEND
+                                });
+                            });
                             MessagingCenter.Send(new TriggerEvent { Message = "Update" }, "UPDATE");
                         }
                     }
@@ -300,23 +300,22 @@ namespace SolmeZa.ViewModels
                         text = "Request funds"
                     };
 
-                    Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
-                    {
-                        Transactions.Insert(0, new PastTransaction
-                        {
-                            senderId = "MasterWallet",
-                            receiverId = _sessionService.Id,
-                            variation = 5000,
-                            TransactionType = TransactionType.RECEIVE
-                        });
-                    });
-
                     var isSuccess = await _apiService.PostMakeTransaction(new InfoWallet(_sessionService.Id, _sessionService.PublicKey, _sessionService.PrivateKey), transaction);
 
                     XFToast.ShortMessage(isSuccess ? "MsgRequestSuccess".Translate() : "MsgRequestFail".Translate());
 
                     if (isSuccess)
                     {
+                        Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+                        {
+                            Transactions.Insert(0, new PastTransaction
+                            {
+                                senderId = "MasterWallet",
+                                receiverId = _sessionService.Id,
+                                variation = 5000,
+                                TransactionType = TransactionType.RECEIVE
+                            });
+                        });
                         MessagingCenter.Send(new TriggerEvent { Message = "Update" }, "UPDATE");
                     }
                 }
@@ -342,7 +341,7 @@ namespace SolmeZa.ViewModels
                 for (int i = 0; i < 10; i++)
                 {
                     var result = await _apiService.GetRandomWallet();
-                    if (!result.Equals(CurrentWallet.walletId))
+                    if (result != CurrentWallet.walletId)
                     {
                         ReceiverId = String.IsNullOrEmpty(result) ? "MasterWallet" : result;
                         break;
@@ -394,7 +393,7 @@ namespace SolmeZa.ViewModels
             _runTask = new System.Threading.CancellationTokenSource();
             MessagingCenter.Subscribe<TriggerEvent>(this, "UPDATE", (sender) =>
             {
-                Task.Run(async () => await ReloadWallet(false));
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(async () => await ReloadWallet(false));
             });
             MessagingCenter.Subscribe<TriggerEvent>(this, "BGUPDATE", (sender) =>
             {

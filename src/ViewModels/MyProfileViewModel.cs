@@ -55,7 +55,7 @@ namespace SolmeZa.ViewModels
 
         async public Task OpenWebSite()
         {
-            await Task.Run(() =>
+            await Device.InvokeOnMainThreadAsync(() =>
             {
                 Device.OpenUri(new System.Uri("https://www.vendor.example/"));
             });

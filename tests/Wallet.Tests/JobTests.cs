@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using I18NPortable;
 using Plugin.SecureStorage;
 using SolmeZa.Helpers;
@@ -156,10 +157,13 @@ namespace Wallet.Tests
         public void Request_funds_adds_5000_until_the_cap()
         {
             var main = OpenWallet(NewUser());
+            var offTheMainThread = false;
+            main.PropertyChanged += (sender, e) => offTheMainThread |= Thread.CurrentThread != Phone.MainThread.Thread;
             Tap(main.GetMoreFoundsCommand);
             Assert.Equal("MsgRequestSuccess".Translate(), Phone.Toasts.Last());
             RunUntil(() => main.WalletFunds == 5000);
             Assert.Equal(TransactionType.RECEIVE, main.Transactions[0].TransactionType);
+            Assert.False(offTheMainThread);
 
             var rich = NewEmail();
             NewAccount(rich, requests: 11);
