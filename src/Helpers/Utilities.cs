@@ -8,23 +8,23 @@ namespace SolmeZa.Helpers
         /// Returns the absolute gap in whole milliseconds. For example, 2.5 seconds in either order
         /// gives 2500.
         /// </summary>
-        public static long GetimeDiff(DateTime start, DateTime end)
+        public static long GetTimeDiff(DateTime start, DateTime end)
         {
-            long diffrence = 0;
+            long difference = 0;
             try
             {
-                diffrence = (long)(end - start).TotalMilliseconds;
+                difference = (long)(end - start).TotalMilliseconds;
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
             }
 
-            if (diffrence < 0)
+            if (difference < 0)
             {
-                diffrence = diffrence * -1;
+                difference = difference * -1;
             }
-            return diffrence;
+            return difference;
         }
     }
 }

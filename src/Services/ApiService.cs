@@ -34,7 +34,7 @@ namespace SolmeZa.Services
 		{
 			try
 			{
-				if (!IsRestApiAvailabel())
+				if (!IsRestApiAvailable())
 				{
 					throw new Exception("No Internet connection or api unreachable");
 				}
@@ -60,7 +60,7 @@ namespace SolmeZa.Services
         {
 			try
 			{
-				if (!IsRestApiAvailabel())
+				if (!IsRestApiAvailable())
 				{
 					throw new Exception("No Internet connection or api unreachable");
 				}
@@ -86,7 +86,7 @@ namespace SolmeZa.Services
         {
 			try
 			{
-				if (!IsRestApiAvailabel())
+				if (!IsRestApiAvailable())
 				{
 					throw new Exception("No Internet connection or api unreachable");
 				}
@@ -164,14 +164,14 @@ namespace SolmeZa.Services
 		{
 			try
 			{
-				if (!IsRestApiAvailabel())
+				if (!IsRestApiAvailable())
 				{
 					throw new Exception("No Internet connection or api unreachable");
 				}
 
 				var restApi = $"{(isSettingsEnabled ? SETTINGSBASEURL : BASEURL)}{"/loginUser"}";
 
-				var registerAcount = new RegisterAccount
+				var registerAccount = new RegisterAccount
 				{
 					password = _password,
 					email = _email,
@@ -180,7 +180,7 @@ namespace SolmeZa.Services
 
 				var response = await _client.PostAsync(
 				   restApi,
-				   new StringContent(JsonConvert.SerializeObject(registerAcount), Encoding.UTF8, "application/json")
+				   new StringContent(JsonConvert.SerializeObject(registerAccount), Encoding.UTF8, "application/json")
 				);
 
 				var responseString = await response.Content.ReadAsStringAsync();
@@ -218,7 +218,7 @@ namespace SolmeZa.Services
 		{
 			try
 			{
-				if (!IsRestApiAvailabel())
+				if (!IsRestApiAvailable())
 				{
 					throw new Exception("No Internet connection or api unreachable");
 				}
@@ -270,7 +270,7 @@ namespace SolmeZa.Services
 		{
 			try
 			{
-				if (!IsRestApiAvailabel())
+				if (!IsRestApiAvailable())
 				{
 					throw new Exception("No Internet connection or api unreachable");
 				}
@@ -292,7 +292,7 @@ namespace SolmeZa.Services
 
 		//-----------------------------------------------
 		// REST API is available?
-		public bool IsRestApiAvailabel() 
+		public bool IsRestApiAvailable() 
         {
 			try
 			{

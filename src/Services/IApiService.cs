@@ -23,6 +23,6 @@ namespace SolmeZa.Services
         /// This is the only synchronous member; every other call returns a task the caller must
         /// await.
         /// </summary>
-        bool IsRestApiAvailabel();
+        bool IsRestApiAvailable();
     }
 }

@@ -90,7 +90,7 @@ namespace SolmeZa.ViewModels
             set { SetProperty(ref _transactions, value); }
         }
 
-        private bool CanRequireFonds{get{return CurrentWallet != null ? CurrentWallet.walletState.actualValue <= 50000 : false;}}
+        private bool CanRequestFunds{get{return CurrentWallet != null ? CurrentWallet.walletState.actualValue <= 50000 : false;}}
 
         private System.Threading.CancellationTokenSource _runTask;
 
@@ -178,7 +178,7 @@ namespace SolmeZa.ViewModels
                         }
                         for (int i = 0; i < Transactions.Count; i++)
                         {
-                            Transactions[i].TimeDifference = Utilities.GetimeDiff(Transactions[i].transactionStart.Value, Transactions[i].transactionFinished.Value);
+                            Transactions[i].TimeDifference = Utilities.GetTimeDiff(Transactions[i].transactionStart.Value, Transactions[i].transactionFinished.Value);
                             Transactions[i].TransactionType = Transactions[i].receiverId == _sessionService.Id ? Models.TransactionType.RECEIVE : Models.TransactionType.SEND;
                         }
                     });
@@ -290,7 +290,7 @@ namespace SolmeZa.ViewModels
             try
             {
                 IsBusy = true;
-                if (CanRequireFonds)
+                if (CanRequestFunds)
                 {
                     Transaction transaction = new Transaction
                     {

@@ -81,7 +81,7 @@ namespace SolmeZa.ViewModels
             TransactionID = Transaction.transactionID.ToString();
             SenderStateConnectedId = Transaction.senderStateConnectedId.ToString();  
             ReceiverStateConnectedId = Transaction.receiverStateConnectedId.ToString();
-            Transaction.TimeDifference = Utilities.GetimeDiff(Transaction.transactionStart.Value, Transaction.transactionFinished.Value); 
+            Transaction.TimeDifference = Utilities.GetTimeDiff(Transaction.transactionStart.Value, Transaction.transactionFinished.Value); 
         }
 
         public void OnNavigatingTo(NavigationParameters parameters)

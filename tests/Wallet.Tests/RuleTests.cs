@@ -22,13 +22,13 @@ namespace Wallet.Tests
         }
 
         [Fact]
-        public void GetimeDiff_is_the_gap_in_milliseconds_in_either_order()
+        public void GetTimeDiff_is_the_gap_in_milliseconds_in_either_order()
         {
             var start = new DateTime(2024, 1, 1, 10, 0, 0);
             var end = start.AddSeconds(2.5);
 
-            Assert.Equal(2500, Utilities.GetimeDiff(start, end));
-            Assert.Equal(2500, Utilities.GetimeDiff(end, start));
+            Assert.Equal(2500, Utilities.GetTimeDiff(start, end));
+            Assert.Equal(2500, Utilities.GetTimeDiff(end, start));
         }
 
         [Theory]
