@@ -13,7 +13,7 @@ namespace SolmeZa.Services
             string plain,
             string pubkey)
         {
-            var bytePrivate = Convert.FromBase64String(pubkey);
+            var bytePublic = Convert.FromBase64String(pubkey);
             var bytesPlainTextData = System.Text.Encoding.UTF8.GetBytes(plain);
             byte[] cypher;
             using (var rsa = new RSACryptoServiceProvider())
@@ -22,7 +22,7 @@ namespace SolmeZa.Services
                 RSAParameters _rsaKeyInfo = rsa.ExportParameters(false);
 
                 //ADD MODULUS TO IMPORT PARAMETERS
-                _rsaKeyInfo.Modulus = bytePrivate;
+                _rsaKeyInfo.Modulus = bytePublic;
                 rsa.ImportParameters(_rsaKeyInfo);
 
                 // Export public key information needed for encryption

@@ -92,7 +92,7 @@ namespace SolmeZa.ViewModels
 
         private bool CanRequestFunds{get{return CurrentWallet != null ? CurrentWallet.walletState.actualValue <= 50000 : false;}}
 
-        private System.Threading.CancellationTokenSource _runTask;
+        private System.Threading.CancellationTokenSource _backgroundUpdateCancellation;
 
         public MainViewModel(IApiService apiService, ISessionService sessionService,  INavigationService navigationService,  IPageDialogService pageDialogService)
         {
@@ -106,7 +106,7 @@ namespace SolmeZa.ViewModels
 
             InitCommands();
 
-            _runTask = new System.Threading.CancellationTokenSource();
+            _backgroundUpdateCancellation = new System.Threading.CancellationTokenSource();
 
             MessagingCenter.Send(new TriggerEvent { Message = "Update" }, "UPDATE");
             SetTask();
@@ -134,7 +134,7 @@ namespace SolmeZa.ViewModels
             Xamarin.Forms.Device.StartTimer(TimeSpan.FromSeconds(120), () =>
             {
                 MessagingCenter.Send(new TriggerEvent { Message = "BgUpdate" }, "BGUPDATE");
-                return !_runTask.IsCancellationRequested;
+                return !_backgroundUpdateCancellation.IsCancellationRequested;
             });
         }
 
@@ -365,14 +365,14 @@ namespace SolmeZa.ViewModels
 
         public void Destroy()
         {
-            _runTask.Cancel();
+            _backgroundUpdateCancellation.Cancel();
             MessagingCenter.Unsubscribe<TriggerEvent>(this, "UPDATE");
             MessagingCenter.Unsubscribe<TriggerEvent>(this, "BGUPDATE");
         }
 
         public void OnNavigatedFrom(NavigationParameters parameters)
         {
-            _runTask.Cancel();
+            _backgroundUpdateCancellation.Cancel();
             MessagingCenter.Unsubscribe<TriggerEvent>(this, "UPDATE");
             MessagingCenter.Unsubscribe<TriggerEvent>(this, "BGUPDATE");
             parameters.Add("currentWallet", CurrentWallet);
@@ -390,7 +390,7 @@ namespace SolmeZa.ViewModels
                 Wallet result = parameters["currentWallet"] as Wallet;
                 CurrentWallet = result ?? new Wallet();
             }
-            _runTask = new System.Threading.CancellationTokenSource();
+            _backgroundUpdateCancellation = new System.Threading.CancellationTokenSource();
             MessagingCenter.Subscribe<TriggerEvent>(this, "UPDATE", (sender) =>
             {
                 Xamarin.Forms.Device.BeginInvokeOnMainThread(async () => await ReloadWallet(false));
