@@ -20,8 +20,7 @@ namespace SolmeZa.Helpers
             var sb = new StringBuilder();
             foreach (byte b in bytes)
             {
-                var hex = b.ToString("x2");
-                sb.Append(hex);
+                sb.Append(b.ToString("x2"));
             }
             return sb.ToString();
         }

@@ -5,7 +5,6 @@ using SolmeZa.Services;
 using Prism.Commands;
 using Prism.Navigation;
 using System;
-using System.Linq;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -144,8 +143,6 @@ namespace SolmeZa.ViewModels
                     Total = 0,
                     Type = TokenType.Ethereum
                 });
-
-                var list = Currencies.OrderBy(p => p.IsPlaceHolder ? 0 : 1);
 
                 CanAddWallets = false;
             });

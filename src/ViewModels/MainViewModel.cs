@@ -159,13 +159,11 @@ namespace SolmeZa.ViewModels
             try
             {
                 IsRefreshing = IsRefreshing | isFromUI;
-                var aux = await _apiService.GetWallet(_sessionService.Id);
-                CurrentWallet = aux;
+                CurrentWallet = await _apiService.GetWallet(_sessionService.Id);
 
                 if (CurrentWallet != null && CurrentWallet.pastTransactions != null)
                 {
-                    var funds = CurrentWallet.walletState.actualValue;
-                    WalletFunds = funds;
+                    WalletFunds = CurrentWallet.walletState.actualValue;
                     Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
                     {
                         try

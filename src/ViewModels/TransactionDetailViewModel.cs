@@ -70,11 +70,9 @@ namespace SolmeZa.ViewModels
 
         public void OnNavigatedTo(NavigationParameters parameters)
         {
-            var sTrans = parameters["selectedTransaction"];
-            var passedTx = sTrans as PastTransaction;
+            var passedTx = parameters["selectedTransaction"] as PastTransaction;
 
-            var passedWallet = parameters["currentWallet"];
-            var wallet = passedWallet as Wallet;
+            var wallet = parameters["currentWallet"] as Wallet;
             //Getting all previous and new method parameters one by one and setting to Page
             Transaction = passedTx != null ? passedTx : new PastTransaction();
             _wallet = wallet != null ? wallet : new Wallet();
