@@ -18,11 +18,11 @@ namespace SolmeZa.Models
             {
                 try
                 {
-                    return new DateTime?(_transactionStart.Value);
+                    return _transactionStart.Value;
                 }
                 catch (Exception)
                 {
-                    return new DateTime?(new DateTime());
+                    return new DateTime();
                 }
             }
             set { _transactionStart = value; }
@@ -47,13 +47,11 @@ namespace SolmeZa.Models
             {
                 try
                 {
-                    var timeValidation = (DateTime.Now > _transactionEnd.Value);
-                    
-                    return new DateTime?(_transactionEnd.Value);
+                    return _transactionEnd.Value;
                 }
                 catch (Exception)
                 {
-                    return new DateTime?(new DateTime());
+                    return new DateTime();
                 }
             }
             set { _transactionEnd = value; }

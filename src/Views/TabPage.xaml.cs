@@ -36,17 +36,17 @@ namespace SolmeZa.Views
             this.Children.Add(new CurrenciesPage
             {
                 Title = "TabTitleWallet".Translate(),
-                Icon = (FileImageSource)imageCoins
+                Icon = imageCoins
             });
             this.Children.Add(new FriendsPage
             {
                 Title = "TabTitleFriends".Translate(),
-                Icon = (FileImageSource)imageFriends
+                Icon = imageFriends
             });
             this.Children.Add(new SettingsPage
             {
                 Title = "TabTitleSettings".Translate(),
-                Icon = (FileImageSource)imageSettings
+                Icon = imageSettings
             });
         }
 
