@@ -39,7 +39,7 @@ namespace SolmeZa.Services
 					throw new Exception("No Internet connection or api unreachable");
 				}
 
-				var restApi = $"{(isSettingsEnabled ? SETTINGSBASEURL : BASEURL)}{string.Format("/getwallet/{0}", walletId)}";
+				var restApi = $"{(isSettingsEnabled ? SETTINGSBASEURL : BASEURL)}/getwallet/{walletId}";
 
                 var result = await _client.GetStringAsync(restApi);
 
@@ -65,7 +65,7 @@ namespace SolmeZa.Services
 					throw new Exception("No Internet connection or api unreachable");
 				}
 
-				var restApi = $"{(isSettingsEnabled ? SETTINGSBASEURL : BASEURL)}{"/getrandomwallet"}";
+				var restApi = $"{(isSettingsEnabled ? SETTINGSBASEURL : BASEURL)}/getrandomwallet";
 
 				var result = await _client.GetStringAsync(restApi);
 
@@ -96,7 +96,7 @@ namespace SolmeZa.Services
 					throw new Exception("No Keys found");
 				}
 
-				var restApi = $"{(isSettingsEnabled ? SETTINGSBASEURL : BASEURL)}{"/makeTransaction"}";
+				var restApi = $"{(isSettingsEnabled ? SETTINGSBASEURL : BASEURL)}/makeTransaction";
 
 				var enc = new EncryptionService();
 				var RawData = new StringBuilder();
@@ -169,7 +169,7 @@ namespace SolmeZa.Services
 					throw new Exception("No Internet connection or api unreachable");
 				}
 
-				var restApi = $"{(isSettingsEnabled ? SETTINGSBASEURL : BASEURL)}{"/loginUser"}";
+				var restApi = $"{(isSettingsEnabled ? SETTINGSBASEURL : BASEURL)}/loginUser";
 
 				var registerAccount = new RegisterAccount
 				{
@@ -223,7 +223,7 @@ namespace SolmeZa.Services
 					throw new Exception("No Internet connection or api unreachable");
 				}
 
-				var restApi = $"{(isSettingsEnabled ? SETTINGSBASEURL : BASEURL)}{"/registerUser"}";
+				var restApi = $"{(isSettingsEnabled ? SETTINGSBASEURL : BASEURL)}/registerUser";
 
 				var json = new JObject();
 				json.Add(new JProperty("name", name));
@@ -275,7 +275,7 @@ namespace SolmeZa.Services
 					throw new Exception("No Internet connection or api unreachable");
 				}
 
-                var restApi = $"{(isSettingsEnabled ? SETTINGSBASEURL : BASEURL)}{string.Format("/getSingleTransactions/{0}", id)}";
+                var restApi = $"{(isSettingsEnabled ? SETTINGSBASEURL : BASEURL)}/getSingleTransactions/{id}";
 
                 var result = await _client.GetStringAsync(restApi);
 
